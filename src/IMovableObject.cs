@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IMovableObject
+{
+	void increaseSpeed ();
+
+	void decreaseSpeed ();
+}

@@ -1,0 +1,5 @@
+public interface TwoOptionsPopupCallback
+{
+	void onYes();
+	void onNo();
+}
