@@ -29,6 +29,7 @@ public class GameController : MonoBehaviour {
 	}
 	
 	public enum MoveGesture {
+		NEUTRAL = -1,
 		UP = 0,
 		RIGHT = 1,
 		LEFT = 2,

@@ -28,7 +28,7 @@ public class Strings : MonoBehaviour {
 					continue;
 
 				string[] keyvalue = line.Split(new char[] {'='});
-				dictionary[keyvalue[0]] = keyvalue[2];
+				dictionary[keyvalue[0]] = keyvalue[1];
 			}
 	    }
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 
 public class Utils
@@ -8,7 +9,8 @@ public class Utils
 
 	public static List<T> RandomEnumNoRepetitions<T> (int returnListRandomElements)
 	{	
-		T[] _enum = (T[]) Enum.GetValues(typeof(T));
+		// Negative members (such as NEUTRAL = -1) mark "none" and are never drawn.
+		T[] _enum = ((T[]) Enum.GetValues(typeof(T))).Where(e => Convert.ToInt32(e) >= 0).ToArray();
 		
 		if (returnListRandomElements <= 0 || returnListRandomElements > _enum.Length)
 		{

@@ -1,0 +1,56 @@
+// Stand-in for the sprite plugin (SpriteManager 2 era API): sprite state, no drawing.
+using UnityEngine;
+
+public class SpriteRoot : MonoBehaviour
+{
+	public float width, height;
+	public int drawLayer;
+	public SpriteManager manager;
+	public bool managed;
+	public bool Managed { get { return managed; } set { managed = value; } }
+}
+
+public class SpriteManager : MonoBehaviour
+{
+	public void AddSprite(GameObject go) { AddSprite(go.GetComponent<SpriteRoot>()); }
+
+	public void AddSprite(SpriteRoot sprite)
+	{
+		sprite.managed = true;
+		sprite.manager = this;
+	}
+}
+
+public class UVAnimation
+{
+	public string name;
+	public int loopCycles;
+}
+
+public class PackedSprite : SpriteRoot
+{
+	internal UVAnimation curAnim;
+	internal bool paused;
+	internal float framerate;
+
+	public void PlayAnim(string name) { curAnim = new UVAnimation { name = name }; paused = false; }
+	public void PlayAnim(int index) { PlayAnim(index.ToString()); }
+	public void StopAnim() { curAnim = null; }
+	public void PauseAnim() { paused = true; }
+	public void UnpauseAnim() { paused = false; }
+	public UVAnimation GetCurAnim() { return curAnim; }
+	public void SetFramerate(float fps) { framerate = fps; }
+}
+
+public class SpriteText : MonoBehaviour
+{
+	public enum Anchor_Pos { Upper_Left, Upper_Center, Upper_Right, Middle_Left, Middle_Center, Middle_Right, Lower_Left, Lower_Center, Lower_Right }
+
+	string value = "";
+	public float characterSize = 1;
+	public Anchor_Pos Anchor;
+	public Color Color;
+	public string text { get { return value; } set { this.value = value; } }
+	public string Text { get { return value; } set { this.value = value; } }
+	public void SetCharacterSize(float size) { characterSize = size; }
+}
