@@ -212,11 +212,10 @@ static class Scenes
 			Sprite(child, tutorial).gameObject.AddComponent<MoveObject>().gameObject.SetActiveRecursively(false);
 		Text("TutorialFinishedText", tutorial, "Well done! Now race for real!").gameObject.SetActiveRecursively(false);
 
-		// HUD
-		Button("PauseButton", null, game, "PauseGame");
-		Sprite("HudBg", null, 0, 0, 10).gameObject.AddComponent<HudBg>();
-		Sprite("RaceClock").gameObject.AddComponent<RaceClock>();
-		Text("RaceClockTime", null);
+		// HUD, on the camera so that it follows it
+		Button("PauseButton", main, game, "PauseGame");
+		Sprite("HudBg", main, 0, 0, 10).gameObject.AddComponent<HudBg>();
+		Text("RaceClockTime", Sprite("RaceClock", main));
 		Transform pause = Obj("PauseScreen", null, 0, 300).transform;
 		Button("ResumeButton", pause, game, "PauseGame", 0, 3);
 		Button("MainMenuButton", pause, game, "MainMenu");

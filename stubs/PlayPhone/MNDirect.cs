@@ -51,7 +51,16 @@ namespace PlayPhone.MultiNet
 				queue.RemoveAll(due.Contains);
 			}
 			frame++;
-			foreach (var e in due) e.Value();
+			// Events after one that loads a level wait for the new scene to be in place.
+			for (int i = 0; i < due.Count; i++)
+			{
+				if (UnityEngine.Engine.pendingLevel != null)
+				{
+					lock (queue) queue.InsertRange(0, due.Skip(i));
+					return;
+				}
+				due[i].Value();
+			}
 		}
 
 		internal static void Print(string line) { Console.WriteLine("PlayPhone: " + line); }

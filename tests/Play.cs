@@ -1,0 +1,49 @@
+// Test helper: launches the game through host/ with empty PlayerPrefs and drives it by commands.
+using System.IO;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+static class Play
+{
+	public static void Launch()
+	{
+		string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName() + ".json");
+		PetSkinsData.PetOwned.Clear();
+		TitlePanelScripts.justStartedApp = true;
+		GameController.Powerup = null;
+		Game.Boot(prefs);
+		Game.Wait(1);
+	}
+
+	public static void Do(params string[] commands)
+	{
+		foreach (string c in commands) Game.Command(c);
+	}
+
+	// From the title to a race of the given course button, the tutorial done already.
+	public static void ToRace(string course = "EasyButton")
+	{
+		PlayerPrefs.SetInt(Constants.FirstPlay, 1);
+		Do("tap PlayButton", "tap SinglePlayerButton", "tap " + course);
+		Game.Wait(0.1f);
+	}
+
+	// Swipes or touches the right gesture for each ground until the race is over.
+	public static void RaceToEnd()
+	{
+		for (int i = 0; i < 30 * 300 && GameController.Status != GameController.GameStatus.GAME_OVER; i++)
+		{
+			RaceTrack track = GameController.RaceTrack;
+			int index = GameController.unityRef.inputManager.GestureIndexOnCurrentTerrain;
+			if (GameController.Status == GameController.GameStatus.RACING && index < track.CurrentGround.MoveGestures.Count)
+				Do(Gesture(track.CurrentGround.MoveGestures[index]));
+			else Game.Frame();
+		}
+	}
+
+	public static string Gesture(GameController.MoveGesture g)
+	{
+		return g == GameController.MoveGesture.TOUCH ? "touch" : "swipe " + g.ToString().ToLowerInvariant();
+	}
+}
