@@ -44,7 +44,7 @@ public static class Game
 		string arg = words.Length > 1 ? words[1] : "";
 		switch (words[0])
 		{
-			case "tap": Tap(arg); break;
+			case "tap": Tap(arg); Frame(); break;
 			case "type": Find(arg).GetComponent<UITextField>().Text = words.Length > 2 ? words[2] : ""; break;
 			case "swipe":
 				var to = new Dictionary<string, Vector3> { { "up", new Vector3(0, 100) }, { "down", new Vector3(0, -100) },

@@ -215,7 +215,9 @@ static class Scenes
 		// HUD, on the camera so that it follows it
 		Button("PauseButton", main, game, "PauseGame");
 		Sprite("HudBg", main, 0, 0, 10).gameObject.AddComponent<HudBg>();
-		Text("RaceClockTime", Sprite("RaceClock", main));
+		PackedSprite clock = Sprite("RaceClock", main);
+		clock.gameObject.AddComponent<RaceClock>();
+		Text("RaceClockTime", clock);
 		Transform pause = Obj("PauseScreen", null, 0, 300).transform;
 		Button("ResumeButton", pause, game, "PauseGame", 0, 3);
 		Button("MainMenuButton", pause, game, "MainMenu");
