@@ -129,7 +129,7 @@ public class PetSkinsData {
 		
 		foreach (string id in owned)
 		{
-			if (!petOwned.Contains(id))
+			if (id.Length > 0 && !petOwned.Contains(id))
 			{
 				petOwned.Add(id);
 			}

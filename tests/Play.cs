@@ -1,20 +1,34 @@
 // Test helper: launches the game through host/ with empty PlayerPrefs and drives it by commands.
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 static class Play
 {
-	public static void Launch()
+	public static StringWriter Output = new StringWriter();
+
+	// A fresh start of the app, with empty PlayerPrefs unless a prefs file is given.
+	public static string Launch(string prefs = null)
 	{
-		string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName() + ".json");
+		prefs ??= Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName() + ".json");
+		Output = new StringWriter();
+		System.Console.SetOut(Output);
 		PetSkinsData.PetOwned.Clear();
 		TitlePanelScripts.justStartedApp = true;
+		typeof(GoogleAnalytics).GetField("appStart", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 		GameController.Powerup = null;
+		AudioListener.volume = 1;
 		Game.Boot(prefs);
 		Game.Wait(1);
+		return prefs;
 	}
+
+	public static string Text(string path) { return Game.Find(path).GetComponent<SpriteText>().Text; }
+	public static string Popup() { return Text("TwoOptionsPopupText"); }
+	public static bool InView(string panel) { return Game.Find(panel).GetComponent<UIPanel>().inView; }
+	public static bool Unlocked(int id) { return PlayPhone.MultiNet.MNDirect.GetAchievementsProvider().IsPlayerAchievementUnlocked(id); }
 
 	public static void Do(params string[] commands)
 	{
