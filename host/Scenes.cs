@@ -23,7 +23,13 @@ static class Scenes
 		if (refs != null) return;
 		PetSkinsData.parseCSV();
 		PetDashPowerups.parseCSV();
-		foreach (string id in PetSkinsData.pets.Keys) SpritePrefab("Pets/" + id);
+		foreach (string id in PetSkinsData.pets.Keys)
+			Prefab("Pets/" + id, go =>
+			{
+				go.AddComponent<PackedSprite>().width = 3;
+				go.AddComponent<NetworkView>();
+				go.AddComponent<RabbitMultiplayer>();
+			});
 		foreach (string id in PetDashPowerups.powerups.Keys) SpritePrefab("Store/snacks/" + id);
 		foreach (string path in new[] { "Store/babyMode", "Store/babyModeOff", "Store/kidsMode", "Store/kidsModeOff",
 			"Store/coin1", "Store/coin2", "Store/coin3", "Store/wings", "Selection/Wings", "Selection/Lock" })
@@ -95,8 +101,16 @@ static class Scenes
 		return camera;
 	}
 
+	static UnityReferences References()
+	{
+		UnityReferences unityRef = ((GameObject) Object.Instantiate(refs.gameObject)).GetComponent<UnityReferences>();
+		unityRef.name = "UnityReferences";
+		return unityRef;
+	}
+
 	static void Menus()
 	{
+		References();
 		Script<Strings>("Strings");
 		Camera camera = Camera("Main Camera", 240, 0, 0);
 		Popup(camera);
@@ -202,8 +216,7 @@ static class Scenes
 		main.gameObject.AddComponent<CameraController>();
 		Camera("MiniMapCamera", 40, 0, 200).gameObject.AddComponent<MiniMapCameraController>();
 		Popup(main);
-		UnityReferences unityRef = ((GameObject) Object.Instantiate(refs.gameObject)).GetComponent<UnityReferences>();
-		unityRef.name = "UnityReferences";
+		UnityReferences unityRef = References();
 		GameController game = Script<GameController>("GameController");
 		game._unityRef = unityRef;
 

@@ -1,5 +1,7 @@
 // Test helper: launches the game through host/ with empty PlayerPrefs and drives it by commands.
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -46,6 +48,7 @@ static class Play
 	// Swipes or touches the right gesture for each ground until the race is over.
 	public static void RaceToEnd()
 	{
+		Game.Frame();
 		for (int i = 0; i < 30 * 300 && GameController.Status != GameController.GameStatus.GAME_OVER; i++)
 		{
 			RaceTrack track = GameController.RaceTrack;
@@ -55,6 +58,18 @@ static class Play
 			else Game.Frame();
 		}
 	}
+
+	public static T Field<T>(object o, string name)
+	{
+		return (T) o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+	}
+
+	public static List<T> All<T>() where T : class
+	{
+		return Engine.AllObjects().SelectMany(g => g.components.OfType<T>()).ToList();
+	}
+
+	public static Rabbit Runner { get { return GameController.unityRef.rabbit; } }
 
 	public static string Gesture(GameController.MoveGesture g)
 	{
