@@ -75,7 +75,7 @@ namespace PlayPhone.MultiNet
 			{
 				string line;
 				try { while ((line = reader.ReadLine()) != null) MNDirect.RaiseMessage(line, other); }
-				catch (IOException) { }
+				catch (Exception) { }
 				MNDirect.Post(() => { if (peer == client) Gone(session, other); });
 			}) { IsBackground = true }.Start();
 		}
@@ -108,7 +108,7 @@ namespace PlayPhone.MultiNet
 		internal static void Send(string message)
 		{
 			try { writer?.WriteLine(message); }
-			catch (IOException) { }
+			catch (Exception) { }
 		}
 	}
 }
