@@ -122,9 +122,12 @@ public class MultiplayerTests
 		Room.port = ++port;
 		var listener = new TcpListener(IPAddress.Loopback, port);
 		listener.Start();
-		var waiting = System.Threading.Tasks.Task.Run(() => new Peer(listener.AcceptTcpClient(), "Wendy Waiter"));
+		Peer waiting = null;
+		var accept = new Thread(() => waiting = new Peer(listener.AcceptTcpClient(), "Wendy Waiter"));
+		accept.Start();
 		Do("tap PlayButton", "tap MultiplayerButton");
-		using Peer peer = waiting.Result;
+		accept.Join();
+		using Peer peer = waiting;
 		listener.Stop();
 		peer.Until("newRabbit");
 		Assert.False(GameController.isServer);
