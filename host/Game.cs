@@ -52,7 +52,11 @@ public static class Game
 				Touch(to[arg]);
 				break;
 			case "touch": Touch(new Vector3()); break;
-			case "key": Input.keys.Add(KeyCode.Escape); Frame(); break;
+			case "key":
+				if (MNDirectUIHelper.dashboardVisible) MNDirect.GoBack();
+				else Input.keys.Add(KeyCode.Escape);
+				Frame();
+				break;
 			case "wait": Wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
 			case "show": Console.Write(Show()); break;
 			case "pause": Engine.Broadcast("OnApplicationPause", true); break;

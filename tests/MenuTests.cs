@@ -49,6 +49,9 @@ public class MenuTests
 		Do("tap CreditsBackButton", "tap AchievementsButton");
 		Assert.False(InView("CreditsPanel"));
 		Assert.Matches("dashboard achievements of Player: .*19", Output.ToString());
+		Do("key escape", "wait 0.1");
+		Assert.False(MNDirectUIHelper.dashboardVisible);
+		Assert.True(InView("TitlePanel"));
 	}
 
 	[Fact]

@@ -25,7 +25,7 @@ public class UIControl : SpriteRoot
 
 public class UIButton : UIControl
 {
-	public enum CONTROL_STATE { NORMAL, OVER, ACTIVE, DISABLED }
+	public enum CONTROL_STATE { NORMAL, ACTIVE }
 
 	public CONTROL_STATE controlState;
 	public SpriteText spriteText;
@@ -88,7 +88,7 @@ public class UIPanel : MonoBehaviour
 
 public class UIPanelManager : MonoBehaviour
 {
-	public enum MENU_DIRECTION { Auto, Forwards, Backwards, BackTo, None }
+	public enum MENU_DIRECTION { Auto }
 
 	public void BringIn(string panelName)
 	{

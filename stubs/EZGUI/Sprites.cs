@@ -44,7 +44,7 @@ public class PackedSprite : SpriteRoot
 
 public class SpriteText : MonoBehaviour
 {
-	public enum Anchor_Pos { Upper_Left, Upper_Center, Upper_Right, Middle_Left, Middle_Center, Middle_Right, Lower_Left, Lower_Center, Lower_Right }
+	public enum Anchor_Pos { Upper_Left, Middle_Right }
 
 	string value = "";
 	public float characterSize = 1;

@@ -65,6 +65,9 @@ namespace PlayPhone.MultiNet
 
 		internal static void Print(string line) { Console.WriteLine("PlayPhone: " + line); }
 
+		// The device's back key goes to the dashboard while it is in front.
+		internal static void GoBack() { Post(() => ViewDoGoBack?.Invoke()); }
+
 		internal static void RaiseStatus(int status) { Post(() => SessionStatusChanged?.Invoke(status)); }
 		internal static void RaiseStart(MNGameParams p) { Post(() => DoStartGameWithParams?.Invoke(p)); }
 		internal static void RaiseMessage(string message, MNUserInfo sender) { Post(() => DidReceiveGameMessage?.Invoke(message, sender)); }
@@ -113,10 +116,9 @@ namespace PlayPhone.MultiNet
 
 	public static class MNDirectButton
 	{
-		internal static bool visible;
 		public static void InitWithLocation(int location) { }
-		public static void Show() { visible = true; }
-		public static void Hide() { visible = false; }
+		public static void Show() { }
+		public static void Hide() { }
 	}
 
 	public static class MNDirectPopup

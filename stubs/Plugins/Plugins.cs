@@ -16,10 +16,9 @@ public static class GoogleAnalyticsFacade
 public class AdMobFacade
 {
 	public static readonly AdMobFacade Instance = new AdMobFacade();
-	internal bool visible;
 	public void startAd(string adUnitId) { Console.WriteLine("Ads: banner started"); }
-	public void show() { visible = true; Console.WriteLine("Ads: banner shown"); }
-	public void hide() { visible = false; Console.WriteLine("Ads: banner hidden"); }
+	public void show() { Console.WriteLine("Ads: banner shown"); }
+	public void hide() { Console.WriteLine("Ads: banner hidden"); }
 }
 
 namespace BCFAds

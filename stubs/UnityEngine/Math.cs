@@ -43,6 +43,5 @@ namespace UnityEngine
 	{
 		static readonly System.Random rand = new System.Random();
 		public static int Range(int min, int max) { return max <= min ? min : rand.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float) rand.NextDouble() * (max - min); }
 	}
 }
