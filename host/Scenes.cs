@@ -66,8 +66,6 @@ static class Scenes
 		}, false);
 	}
 
-	static T Script<T>(string name, Component parent = null) where T : MonoBehaviour { return Add<T>(name, parent); }
-
 	// A button whose method is on a script of its own object, as the prefab items have it.
 	static T ScriptButton<T>(GameObject go, string method) where T : MonoBehaviour
 	{
@@ -88,7 +86,7 @@ static class Scenes
 	static void Popup(Camera camera)
 	{
 		GameObject popup = Obj("TwoOptionsPopup", camera, 0, 0, -1000);
-		TwoOptionsPopup script = Script<TwoOptionsPopup>("TwoOptionsPopupScript", popup.transform);
+		TwoOptionsPopup script = Add<TwoOptionsPopup>("TwoOptionsPopupScript", popup.transform);
 		Text("TwoOptionsPopupText", popup.transform);
 		Button("yesButton", popup.transform, script, "yesClick", -2, -3);
 		Button("noButton", popup.transform, script, "noClick", 2, -3);
@@ -111,25 +109,25 @@ static class Scenes
 	static void Menus()
 	{
 		References();
-		Script<Strings>("Strings");
+		Add<Strings>("Strings");
 		Camera camera = Camera("Main Camera", 240, 0, 0);
 		Popup(camera);
-		Script<PurchaseCoinsManager>("IAPListener");
-		Script<adSystem>("adSystem");
-		Script<RatingDialog>("RatingDialog");
+		Add<PurchaseCoinsManager>("IAPListener");
+		Add<adSystem>("adSystem");
+		Add<RatingDialog>("RatingDialog");
 		Add<AudioSource>("menu_in");
 		Add<AudioSource>("play");
 		UIPanelManager panels = Add<UIPanelManager>("PanelManager");
 
 		// Shop
 		Transform shop = Add<UIPanel>("PetShopPanel", panels).transform;
-		PetShopPanelScripts shopScripts = Script<PetShopPanelScripts>("PetShopPanelScripts", shop);
+		PetShopPanelScripts shopScripts = Add<PetShopPanelScripts>("PetShopPanelScripts", shop);
 		shopScripts.userCoins = Text("UserCoins", shop, "", 150, 200);
 		shopScripts.userCoinsShadow = Text("UserCoinsShadow", shopScripts.userCoins);
 		Add<SpriteManager>("scrollManager", shop);
 		Add<SpriteManager>("StoreManager", shop);
 		Text("NoAdsWarningShadow", Text("NoAdsWarning", shop, "", 0, -200));
-		PetList petList = Script<PetList>("ScrollArea", shop);
+		PetList petList = Add<PetList>("ScrollArea", shop);
 		Button<UIRadioBtn>("PetsButton", shop, petList, "fillRabbit", -300, 150);
 		Button<UIRadioBtn>("ModsButton", shop, petList, "fillModesList", -300, 50);
 		Button<UIRadioBtn>("CoinsButton", shop, petList, "fillCoinsList", -300, -50);
@@ -142,7 +140,7 @@ static class Scenes
 
 		// Selection
 		Transform selection = Add<UIPanel>("SelectionPanel", panels).transform;
-		SelectionPanelScripts select = Script<SelectionPanelScripts>("SelectionPanelScripts", selection);
+		SelectionPanelScripts select = Add<SelectionPanelScripts>("SelectionPanelScripts", selection);
 		Button<UIRadioBtn>("RabbitButton", selection, select, "BringInRabbitsScroll", -300, 150);
 		Button<UIRadioBtn>("CatButton", selection, select, "BringInCatsScroll", -300, 50);
 		Button<UIRadioBtn>("PowerupButton", selection, select, "BringInPowerupScroll", -300, -50);
@@ -174,7 +172,7 @@ static class Scenes
 		// Title
 		UIPanel titlePanel = Add<UIPanel>("TitlePanel", panels);
 		Transform title = titlePanel.transform;
-		TitlePanelScripts titleScripts = Script<TitlePanelScripts>("TitlePanelScripts", title);
+		TitlePanelScripts titleScripts = Add<TitlePanelScripts>("TitlePanelScripts", title);
 		titleScripts.petShop = shopScripts;
 		Button("PlayButton", title, titleScripts, "loadSelection", 0, 50);
 		Button("StoreButton", title, titleScripts, "loadStore", 0, -50);
@@ -209,18 +207,18 @@ static class Scenes
 		Add<SpriteManager>("SpriteManager");
 		Add<SpriteManager>("SpriteManagerGround");
 		Add<SpriteManager>("BallonSpriteManager");
-		Script<SoundManager>("SoundManager");
-		Script<InputManager>("InputManager");
-		Script<RatingDialog>("RatingDialog");
+		Add<SoundManager>("SoundManager");
+		Add<InputManager>("InputManager");
+		Add<RatingDialog>("RatingDialog");
 		Camera main = Camera("Main Camera", 16, 0, 0);
 		main.gameObject.AddComponent<CameraController>();
 		Camera("MiniMapCamera", 40, 0, 200).gameObject.AddComponent<MiniMapCameraController>();
 		Popup(main);
 		UnityReferences unityRef = References();
-		GameController game = Script<GameController>("GameController");
+		GameController game = Add<GameController>("GameController");
 		game._unityRef = unityRef;
 
-		Tutorial tutorial = Script<Tutorial>("Tutorial");
+		Tutorial tutorial = Add<Tutorial>("Tutorial");
 		foreach (string child in new[] { "TutorialArrow", "TutorialGesturesArrow", "TutorialWaitArrow", "TutorialMinimapArrow", "TutorialFinger" })
 			Sprite(child, tutorial).gameObject.AddComponent<MoveObject>().gameObject.SetActiveRecursively(false);
 		Text("TutorialFinishedText", tutorial, "Well done! Now race for real!").gameObject.SetActiveRecursively(false);
@@ -237,7 +235,7 @@ static class Scenes
 		Button("RetryButton", pause, game, "RetryRace", 0, -3);
 
 		// Results, out of view below the finish until GameOverScreen raises them
-		GameOverScreen results = Script<GameOverScreen>("GameOverScreen");
+		GameOverScreen results = Add<GameOverScreen>("GameOverScreen");
 		GameOverScripts buttons = results.gameObject.AddComponent<GameOverScripts>();
 		Transform board = results.transform;
 		for (int i = 1; i <= 4; i++)
@@ -254,7 +252,7 @@ static class Scenes
 		Button("SelectionButton", board, buttons, "SelectionScreen", -55, -48);
 		Button("MenuButton", board, buttons, "MainMenu", -50, -48);
 		Button("LeaderboardButton", board, buttons, "ShowLeaderboard", -45, -48);
-		results.rankPopup = Script<RankPopup>("RankPopup", board);
+		results.rankPopup = Add<RankPopup>("RankPopup", board);
 		results.rankPopup.transform.localPosition = new Vector3(0, 25, 1);
 		results.rankPopup.rankText = Text("RankText", results.rankPopup);
 		results.rankPopup.rankTextShadow = Text("RankTextShadow", results.rankPopup);
