@@ -50,14 +50,7 @@ public class UIButton : UIControl
 
 public class UIRadioBtn : UIControl
 {
-	internal int state;
-	public void SetState(int s) { state = s; }
-
-	internal override void Tap()
-	{
-		state = 0;
-		base.Tap();
-	}
+	public void SetState(int s) { }
 }
 
 public class UIStateToggleBtn : UIControl
@@ -114,7 +107,6 @@ public class UIScrollList : MonoBehaviour
 {
 	public GameObject[] sceneItems = new GameObject[0];
 	List<UIListItemContainer> items = new List<UIListItemContainer>();
-	internal int selected, scrolledTo;
 
 	public int Count { get { return items.Count; } }
 
@@ -135,6 +127,6 @@ public class UIScrollList : MonoBehaviour
 		items.Clear();
 	}
 
-	public void SetSelectedItem(int index) { selected = index; }
-	public void ScrollToItem(int index, float scrollTime) { scrolledTo = index; }
+	public void SetSelectedItem(int index) { }
+	public void ScrollToItem(int index, float scrollTime) { }
 }

@@ -29,17 +29,15 @@ public class UVAnimation
 
 public class PackedSprite : SpriteRoot
 {
-	internal UVAnimation curAnim;
-	internal bool paused;
-	internal float framerate;
+	UVAnimation curAnim;
 
-	public void PlayAnim(string name) { curAnim = new UVAnimation { name = name }; paused = false; }
+	public void PlayAnim(string name) { curAnim = new UVAnimation { name = name }; }
 	public void PlayAnim(int index) { PlayAnim(index.ToString()); }
 	public void StopAnim() { curAnim = null; }
-	public void PauseAnim() { paused = true; }
-	public void UnpauseAnim() { paused = false; }
+	public void PauseAnim() { }
+	public void UnpauseAnim() { }
 	public UVAnimation GetCurAnim() { return curAnim; }
-	public void SetFramerate(float fps) { framerate = fps; }
+	public void SetFramerate(float fps) { }
 }
 
 public class SpriteText : MonoBehaviour

@@ -11,11 +11,7 @@ namespace PlayPhone.MultiNet.Core
 		public string UserName;
 	}
 
-	public class MNErrorInfo
-	{
-		public string ErrorMessage;
-		public override string ToString() { return ErrorMessage; }
-	}
+	public class MNErrorInfo { }
 
 	public class MNGameParams
 	{

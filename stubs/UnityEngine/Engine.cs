@@ -128,7 +128,6 @@ namespace UnityEngine
 				foreach (GameObject go in roots.ToList()) DestroyNow(go);
 				invokes.Clear();
 				Application.loadedLevelName = level;
-				buildingPrefab = false;
 				sceneLoader(level);
 			}
 		}
