@@ -20,7 +20,7 @@ public static class Game
 		PlayerPrefs.Reload();
 		MNSession.playerName = Environment.GetEnvironmentVariable("GAME_PLAYER") ?? "Player";
 		if (int.TryParse(Environment.GetEnvironmentVariable("GAME_PORT"), out int port)) Room.port = port;
-		Application.quit = () => Quitting = true;
+		Application.quit = Quit;
 		Engine.sceneLoader = Scenes.Load;
 		Quitting = false;
 		Time.timeScale = 1;

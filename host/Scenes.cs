@@ -47,7 +47,9 @@ static class Scenes
 			Text("PetNameShadow", Text("PetName", go.transform));
 			Text("itsYoursLabel", Sprite("itsYours", go.transform));
 			Text("priceShadow", Text("price", go.transform, "", 20, -30));
-			Text("GET", ScriptButton<PetBuyScript>("buy", go.transform, "buyPet", 30, -30));
+			GameObject buy = ScriptButton<PetBuyScript>("buy", go.transform, "buyPet", 30, -30).gameObject;
+			buy.GetComponent<UIButton>().spriteText = Text("GET", buy.transform);
+			buy.AddComponent<MovingButtonText>().moveAmount = 2;
 			Button("coin", go.transform, null, "", 10, -30);
 		});
 		Prefab("Store/snacks/info", go => ScriptButton<snackInfo>(go, "showInfo"));
@@ -92,9 +94,9 @@ static class Scenes
 		Button("noButton", popup.transform, script, "noClick", 2, -3);
 	}
 
-	static Camera Camera(string name, float size, float x, float y)
+	static Camera Camera(string name, float size, float x, float y, float z = -10)
 	{
-		Camera camera = Add<Camera>(name, null, x, y, -10);
+		Camera camera = Add<Camera>(name, null, x, y, z);
 		camera.orthographicSize = size;
 		return camera;
 	}
@@ -110,7 +112,8 @@ static class Scenes
 	{
 		References();
 		Add<Strings>("Strings");
-		Camera camera = Camera("Main Camera", 240, 0, 0);
+		// Far enough back that the shop's info buttons (z -70) are in view.
+		Camera camera = Camera("Main Camera", 240, 0, 0, -100);
 		Popup(camera);
 		Add<PurchaseCoinsManager>("IAPListener");
 		Add<adSystem>("adSystem");

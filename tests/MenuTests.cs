@@ -78,8 +78,6 @@ public class MenuTests
 		Assert.True(InView("TitlePanel"));
 		Do("key escape");
 		Assert.Equal(Strings.Get("game.quit"), Popup());
-		Do("tap yesButton");
-		Assert.True(Game.Quitting);
 	}
 
 	[Fact]
@@ -105,7 +103,14 @@ public class MenuTests
 	public void BuyingAPetTakesItsPriceOrOffersCoins()
 	{
 		Launch();
-		Do("tap StoreButton", "tap roomListItemContainer1/petItem(Clone)/buy");
+		Do("tap StoreButton");
+		UIButton buy = Game.Find("roomListItemContainer1/petItem(Clone)/buy").GetComponent<UIButton>();
+		float label = buy.spriteText.transform.position.y;
+		buy.controlState = UIButton.CONTROL_STATE.ACTIVE;
+		Game.Frame();
+		Assert.Equal(label - 2, buy.spriteText.transform.position.y);
+		Do("tap roomListItemContainer1/petItem(Clone)/buy");
+		Assert.Equal(label, buy.spriteText.transform.position.y);
 		Assert.Equal(Strings.Get("shop.AreSure"), Popup());
 		Do("tap yesButton");
 		Assert.Equal(12, PlayerPrefs.GetInt(Constants.Coins));

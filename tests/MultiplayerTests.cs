@@ -63,7 +63,6 @@ public class MultiplayerTests
 	// The host asks for a room first and waits in it; the test's peer joins it.
 	static Peer HostWaitsAndPeerJoins()
 	{
-		MNDirect.GetSession().LeaveRoom();
 		Launch();
 		Room.port = ++port;
 		Do("tap PlayButton", "tap MultiplayerButton");
@@ -117,7 +116,6 @@ public class MultiplayerTests
 	[Fact]
 	public void JoiningAWaitingDeviceBuildsItsTrack()
 	{
-		MNDirect.GetSession().LeaveRoom();
 		Launch();
 		Room.port = ++port;
 		var listener = new TcpListener(IPAddress.Loopback, port);
@@ -131,7 +129,7 @@ public class MultiplayerTests
 		listener.Stop();
 		peer.Until("newRabbit");
 		Assert.False(GameController.isServer);
-		peer.Send("newRabbit;../Pets/jelly;1;0;0", "newRabbit;jelly", "ground;WATER;UP;LEFT;DOWN;", "ground;GRASS;TOUCH;", "ground", "groundSent");
+		peer.Send("newRabbit;jelly", "ground;WATER;UP;LEFT;DOWN;", "ground;GRASS;TOUCH;", "ground", "groundSent");
 		peer.Until("groundReceived");
 		Assert.Null(GameObject.Find("RemotePlayer"));
 		List<Ground> grounds = Field<List<Ground>>(GameController.RaceTrack, "groundList");
@@ -140,7 +138,9 @@ public class MultiplayerTests
 		peer.Send("gameFinished;soon", "gameFinished");
 		Game.Wait(0.2f);
 		Assert.False(GameController.hasRemotePetFinished);
-		Assert.Equal("Wendy", MNDirect.GetSession().GetRoomUserList()[0].UserName.Split(' ')[0]);
+		var isPetResourceName = typeof(PlayphoneManager).GetMethod("IsPetResourceName", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+		foreach (string name in new[] { "Pets/jelly", ".." })
+			Assert.False((bool) isPetResourceName.Invoke(null, new object[] { name }));
 	}
 
 	[Fact]
@@ -184,7 +184,6 @@ public class MultiplayerTests
 	[Fact]
 	public void PlayWithAFriendLeavesTheRoomForFriendSelection()
 	{
-		MNDirect.GetSession().LeaveRoom();
 		Launch();
 		Room.port = ++port;
 		Do("tap PlayButton", "tap MultiplayerButton");

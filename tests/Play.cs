@@ -1,8 +1,11 @@
 // Test helper: launches the game through host/ with empty PlayerPrefs and drives it by commands.
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using PlayPhone.MultiNet;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -21,10 +24,32 @@ static class Play
 		TitlePanelScripts.justStartedApp = true;
 		typeof(GoogleAnalytics).GetField("appStart", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 		GameController.Powerup = null;
+		GameController.numTimesPlayed = 0;
+		GameController.numTime4BCFGAd = 3;
 		AudioListener.volume = 1;
+		FreshService();
 		Game.Boot(prefs);
 		Game.Wait(1);
 		return prefs;
+	}
+
+	// As in a new process, the service and the game's link to it know nothing of earlier launches:
+	// no session, achievements, scores, queued events or subscribers.
+	static void FreshService()
+	{
+		MNDirect.GetSession().LeaveRoom();
+		foreach (object o in new object[] { null, MNDirect.GetSession(), MNDirect.GetAchievementsProvider(),
+			MNDirect.GetMyHiScoresProvider(), MNDirect.GetVShopProvider(), MNDirect.GetPlayerListProvider() })
+			foreach (FieldInfo f in (o?.GetType() ?? typeof(MNDirect)).GetFields(BindingFlags.NonPublic | (o == null ? BindingFlags.Static : BindingFlags.Instance)))
+			{
+				object value = f.GetValue(o);
+				if (value is Delegate) f.SetValue(o, null);
+				else if (value is IDictionary d) d.Clear();
+				else if (value is IList l && !l.IsFixedSize) l.Clear();
+			}
+		MNDirect.GetSession().status = 0;
+		MNDirectUIHelper.dashboardVisible = false;
+		typeof(PlayphoneManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	public static string Text(string path) { return Game.Find(path).GetComponent<SpriteText>().Text; }

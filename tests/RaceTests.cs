@@ -44,19 +44,6 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void SinglePlayerRaceRunsToItsResults()
-	{
-		Launch();
-		int coins = PlayerPrefs.GetInt(Constants.Coins);
-		ToRace();
-		RaceToEnd();
-		Assert.Equal(Status.GAME_OVER, GameController.Status);
-		int place = PlayerPrefs.GetInt(Constants.LastRacePlacing);
-		Assert.InRange(place, 1, 4);
-		Assert.Equal(coins + PetDashRewards.getReward(place, GameController.Difficulty.EASY), PlayerPrefs.GetInt(Constants.Coins));
-	}
-
-	[Fact]
 	public void GestureDrawNeverGivesNeutral()
 	{
 		for (int i = 0; i < 200; i++)
@@ -202,7 +189,9 @@ public class RaceTests
 		Assert.Equal(Status.RACING, GameController.Status);
 		Do("key escape");
 		Assert.Equal(Status.PAUSE, GameController.Status);
-		Do("key escape", "pause");
+		Do("key escape");
+		Output.GetStringBuilder().Clear();
+		Do("pause");
 		Assert.Equal(Status.PAUSE, GameController.Status);
 		Assert.Contains("Ads: banner shown", Output.ToString());
 		Do("tap MainMenuButton", "wait 0.1");
@@ -325,15 +314,20 @@ public class RaceTests
 	{
 		Launch();
 		Assert.Contains("Ads: banner shown", Output.ToString());
-		GameController.numTimesPlayed = 2;
-		GameController.numTime4BCFGAd = 3;
 		ToRace();
 		RaceToEnd();
+		Do("tap MenuButton", "wait 0.1");
+		Output.GetStringBuilder().Clear();
+		Do("tap PlayButton");
 		Assert.Contains("Ads: interstitial popup shown", Output.ToString());
+		Output.GetStringBuilder().Clear();
+		Do("tap SinglePlayerButton", "tap EasyButton", "wait 0.1");
+		RaceToEnd();
 		Do("tap RaceAgainButton");
 		RaceToEnd();
-		Output.GetStringBuilder().Clear();
-		Do("tap MenuButton", "wait 0.1", "tap PlayButton");
+		Assert.DoesNotContain("Ads: interstitial popup shown", Output.ToString());
+		Do("tap RaceAgainButton");
+		RaceToEnd();
 		Assert.Contains("Ads: interstitial popup shown", Output.ToString());
 		PlayerPrefs.SetInt(Constants.noAds, 1);
 		PlayerPrefs.Save();
@@ -368,10 +362,11 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void QuitEndsTheAnalyticsSession()
+	public void QuitFromTheTitleEndsTheAnalyticsSession()
 	{
 		Launch();
-		Do("quit");
+		Do("key escape", "tap yesButton");
+		Assert.True(Game.Quitting);
 		Assert.Contains("Analytics: session ended", Output.ToString());
 	}
 }

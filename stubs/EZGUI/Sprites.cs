@@ -42,7 +42,7 @@ public class PackedSprite : SpriteRoot
 
 public class SpriteText : MonoBehaviour
 {
-	public enum Anchor_Pos { Upper_Left, Middle_Right }
+	public enum Anchor_Pos { Middle_Right }
 
 	string value = "";
 	public float characterSize = 1;

@@ -26,7 +26,7 @@ namespace PlayPhone.MultiNet.Core
 
 	public class MNSession
 	{
-		internal const int OFFLINE = 0, SIGNED_IN = 50, IN_ROOM = 100, STARTING = 110;
+		internal const int SIGNED_IN = 50, IN_ROOM = 100, STARTING = 110;
 		internal static string playerName = "Player";
 		internal int status;
 		internal MNUserInfo[] room = new MNUserInfo[0];

@@ -20,8 +20,6 @@ namespace UnityEngine
 			return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public override bool Equals(object o) { return ReferenceEquals(this, o); }
-		public override int GetHashCode() { return base.GetHashCode(); }
 
 		public static void Destroy(Object obj) { Engine.destroyQueue.Add(obj); }
 
