@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using PlayPhone.MultiNet;
 using UnityEngine;
 using Xunit;
 using static Play;
