@@ -20,9 +20,9 @@ static class Scenes
 	// Registers the prefabs that the scripts load with Resources.Load, and those of UnityReferences.
 	public static void Prefabs()
 	{
-		if (refs != null) return;
 		PetSkinsData.parseCSV();
 		PetDashPowerups.parseCSV();
+		if (refs != null) return;
 		foreach (string id in PetSkinsData.pets.Keys)
 			Prefab("Pets/" + id, go =>
 			{

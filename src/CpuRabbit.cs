@@ -112,12 +112,14 @@ public class CpuRabbit : MonoBehaviour, IComparable<CpuRabbit> {
 	}
 	
 	/// <summary>
-	/// Returns 1 when this pet is further right and 0 otherwise. finishGame sorts the CPU list with
-	/// it.
+	/// Returns -1 when this pet is further right, 1 when it is behind and 0 when level, so the sort
+	/// in finishGame puts the leading pet first.
 	/// </summary>
 	public int CompareTo(CpuRabbit r)
 	{
 		if (this.transform.position.x > r.transform.position.x)
+			return -1;
+		else if (this.transform.position.x < r.transform.position.x)
 			return 1;
 		else
 			return 0;

@@ -7,6 +7,7 @@
  * addFinishLineRabbit and rabbitInFinishLine, which both call tryToFinishGame.
  */
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -140,6 +141,7 @@ public class GameController : MonoBehaviour {
 		#endregion
 		userRabbitFinished = false;
 		raceMusicStarted = false;
+		cpuRabbitList.Clear();
 		finishLineCpuRabbitList.Clear();
 		countdownStatusChange = 0;
 		unityRef = _unityRef;
@@ -378,10 +380,10 @@ public class GameController : MonoBehaviour {
 			if (Powerup != null) {
 				// Message format: newRabbit;id;speed;powerup type;boost. It ends with 0;0 when no
 				// powerup is set.
-				PlayphoneManager.Instance.SendNetMessage("newRabbit;" + userPet.id + ";" + userPet.userSpeed
-					+ ";" + Powerup.type + ";" + Powerup.boost);
+				PlayphoneManager.Instance.SendNetMessage("newRabbit;" + userPet.id + ";" + userPet.userSpeed.ToString(CultureInfo.InvariantCulture)
+					+ ";" + Powerup.type + ";" + Powerup.boost.ToString(CultureInfo.InvariantCulture));
 			} else {
-				PlayphoneManager.Instance.SendNetMessage("newRabbit;" + userPet.id + ";" + userPet.userSpeed
+				PlayphoneManager.Instance.SendNetMessage("newRabbit;" + userPet.id + ";" + userPet.userSpeed.ToString(CultureInfo.InvariantCulture)
 					+ ";0;0");
 			}
 		}
@@ -461,7 +463,7 @@ public class GameController : MonoBehaviour {
 		if (isMultiplayer) {
 			// The elapsed time is read and sent before the clock is stopped below.
 			PlayphoneManager.Instance.SendNetMessage("gameFinished;" +
-				unityRef.raceClock.getElapsedTime());
+				unityRef.raceClock.getElapsedTime().ToString(CultureInfo.InvariantCulture));
 		}
 		
 		tryToFinishGame();

@@ -327,8 +327,8 @@ public class GameOverScreen : MonoBehaviour {
             PackedSprite ballonSprite = ballon.GetComponent(typeof(PackedSprite)) as PackedSprite;
             ballonSprite.drawLayer = 4;
             ballonSprite.manager = GameController.unityRef.spriteManager;
-            ballonSprite.width = Random.Range(30, 34) / 10;
-            ballonSprite.height = Random.Range(39, 45) / 10;
+            ballonSprite.width = Random.Range(30, 34) / 10f;
+            ballonSprite.height = Random.Range(39, 45) / 10f;
             GameController.unityRef.spriteManagerBallons.AddSprite(ballon);
             ballon.transform.position = new Vector3(Random.Range(-76, -46), Random.Range(15, 25), 1);
         }

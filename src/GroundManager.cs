@@ -274,7 +274,7 @@ public class GroundManager : MonoBehaviour {
 
 		finishLine.transform.parent = gameObjectParent.transform;
 		ground.transform.position = new Vector3 (lastGround.transform.position.x + lastGround.width + 2f, -0.45f, 0);
-		finishPosition = ground.transform.position.x + GroundManager.SPRITE_SIZE/2;
+		finishPosition = ground.transform.position.x + GroundManager.SPRITE_SIZE/2f;
 		return ground;
 	}
 
@@ -295,7 +295,7 @@ public class GroundManager : MonoBehaviour {
 		startingLine.transform.parent = gameObjectParent.transform;
 		ground.transform.position = new Vector3 (-7.01f, -0.51f, 0);
 
-		startingPosition = ground.transform.position.x - GroundManager.SPRITE_SIZE/2;
+		startingPosition = ground.transform.position.x - GroundManager.SPRITE_SIZE/2f;
 		return ground;
 	}
 

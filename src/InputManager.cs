@@ -95,7 +95,7 @@ public class InputManager : MonoBehaviour {
 		if (gestureIndexOnCurrentTerrain < GameController.RaceTrack.CurrentGround.MoveGestures.Count) {
 			if ((GameController.RaceTrack.CurrentGround.MoveGestures[gestureIndexOnCurrentTerrain] == gesture) || isBabyMode) {      //CORRECT SWIPE
                 GameController.RaceTrack.CurrentGround.displayCorrectGestureOnBanner(gestureIndexOnCurrentTerrain);
-                GameController.unityRef.soundManager.playRaceCorrectGesture((gestureIndexOnCurrentTerrain == GameController.RaceTrack.CurrentGround.MoveGestures.Count - 1) && (correctGesturesOnCurrentTerrain == gestureIndexOnCurrentTerrain + 1));
+                GameController.unityRef.soundManager.playRaceCorrectGesture((gestureIndexOnCurrentTerrain == GameController.RaceTrack.CurrentGround.MoveGestures.Count - 1) && (correctGesturesOnCurrentTerrain == gestureIndexOnCurrentTerrain));
 				//Only accumulate corrects for the current terrain
 				correctGesturesOnCurrentTerrain += 1;
                 increaseObjectsSpeed();

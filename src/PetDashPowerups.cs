@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 public class PetDashPowerups
 {
@@ -54,7 +55,7 @@ public class PetDashPowerups
 					//for each value, cast it to the correct type and put it in the powerups record
 					data.id = lines[0];
 					data.description = lines[1];
-					data.boost = System.Single.Parse(lines[2]);
+					data.boost = System.Single.Parse(lines[2], CultureInfo.InvariantCulture);
 					data.type = (PowerupType)System.Int32.Parse(lines[3]);
 					data.cost = System.Int32.Parse(lines[4]);
 					data.racesTotal = System.Int32.Parse(lines[5]);
@@ -77,7 +78,7 @@ public class PetDashPowerups
 		// Cachear el valor en PlayerPrefs
 		string powerKey = "Powerups"+data.type;
 		string name = PlayerPrefs.GetString(powerKey);
-		name += "," + id;
+		name += (name.Length > 0 ? "," : "") + id;
 		
 		PlayerPrefs.SetString(powerKey, name);
 	}

@@ -169,6 +169,10 @@ public class PetList : MonoBehaviour
 		
 		shopList= snacksListGO.GetComponent<UIScrollList>();
 
+		petsButton.SetState(1);
+		modesButton.SetState(1);
+		snacksButton.SetState(0);
+		coinsButton.SetState(1);
 		if (shopList.Count != 0)
 			return;
 
@@ -420,6 +424,7 @@ public void fillCoinsList()
 		GameObject.Find("CoinsButton").GetComponent<UIRadioBtn>().SetState(0);
 		GameObject.Find("PetsButton").GetComponent<UIRadioBtn>().SetState(1);
 		GameObject.Find("SnacksButton").GetComponent<UIRadioBtn>().SetState(1);
+		GameObject.Find("ModsButton").GetComponent<UIRadioBtn>().SetState(1);
 
 		GameObject.Find ("NoAdsWarning").GetComponent<SpriteText>().Text = "Any purchase will remove Ads"; 
 		GameObject.Find ("NoAdsWarningShadow").GetComponent<SpriteText>().Text = "Any purchase will remove Ads"; 

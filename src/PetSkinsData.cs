@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Globalization;
 
 public class PetSkinsData {
 	
@@ -71,12 +72,12 @@ public class PetSkinsData {
 					data.petSpecies = (Animal)System.Int32.Parse (lines[1]);
 					data.id 				= lines[2];
 					data.screenName 		= lines[3];
-					data.userSpeed			= System.Single.Parse(lines[4]);
-					data.minSpeed   		= System.Single.Parse(lines[5]);
-					data.maxSpeed 			= System.Single.Parse(lines[6]);
-					data.probabilityEasy 	= System.Single.Parse(lines[7]);
-					data.probabilityMedium 	= System.Single.Parse(lines[8]);
-					data.probabilityHard 	= System.Single.Parse(lines[9]);
+					data.userSpeed			= System.Single.Parse(lines[4], CultureInfo.InvariantCulture);
+					data.minSpeed   		= System.Single.Parse(lines[5], CultureInfo.InvariantCulture);
+					data.maxSpeed 			= System.Single.Parse(lines[6], CultureInfo.InvariantCulture);
+					data.probabilityEasy 	= System.Single.Parse(lines[7], CultureInfo.InvariantCulture);
+					data.probabilityMedium 	= System.Single.Parse(lines[8], CultureInfo.InvariantCulture);
+					data.probabilityHard 	= System.Single.Parse(lines[9], CultureInfo.InvariantCulture);
 					data.price 				= System.Int32.Parse (lines[10]);
 					data.wings				= System.Int32.Parse(lines[11]);
 

@@ -9,6 +9,7 @@
  * checkout callback can credit it.
  */
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
@@ -175,7 +176,7 @@ public class PlayphoneManager : TwoOptionsPopupCallback {
 		
 		// Only an opponent leaving raises the popup, and it compares against the recorded local
 		// user.
-		if (player.UserId != currentUserInfo.UserId) {
+		if (currentUserInfo != null && player.UserId != currentUserInfo.UserId && GameObject.Find("TwoOptionsPopupScript") != null) {
 			GameObject.Find("TwoOptionsPopupScript").GetComponent<TwoOptionsPopup>().show2OptionsPopup("The other player has left the game", this);
 		}
 	}
@@ -188,8 +189,8 @@ public class PlayphoneManager : TwoOptionsPopupCallback {
 
 	/// <summary>
 	/// Statuses 0 and 1 are handled as logged off. A move from 0 or 1 to 50 records the signed-in
-	/// user and hides the dashboard. The room popups check curSessionStatus, the status being left,
-	/// before it is replaced at the end.
+	/// user and hides the dashboard. The room popups check newStatus, the status being entered, and
+	/// curSessionStatus is replaced at the end.
 	/// </summary>
 	protected void MNDirect_SessionStatusChanged(int newStatus) {
 		//Event handler for MNDirect.SessionStatusChanged 
@@ -205,14 +206,14 @@ public class PlayphoneManager : TwoOptionsPopupCallback {
 			// User is logged off
 			currentUserInfo = null;
 		}
-		if(curSessionStatus == 100) {
+		if(newStatus == 100) {
 			if(GameObject.Find("TwoOptionsPopupScript") != null &&  MNDirect.GetSession().IsInGameRoom() == true){
 				GameObject.Find("TwoOptionsPopupScript").GetComponent<TwoOptionsPopup>().show2OptionsPopup("Waiting for opponent...", this);
 				GameObject.Find("TwoOptionsPopupScript").GetComponent<TwoOptionsPopup>().hideYes();
 			}
 			 
 			
-		}else if(curSessionStatus == 110){
+		}else if(newStatus == 110){
 			
 			if(GameObject.Find("TwoOptionsPopupScript") != null &&  MNDirect.GetSession().IsInGameRoom() == true){
 				GameObject.Find("TwoOptionsPopupScript").GetComponent<TwoOptionsPopup>().show2OptionsPopup("Starting Game", this);
@@ -326,7 +327,7 @@ public class PlayphoneManager : TwoOptionsPopupCallback {
 			float speedMod;
 			// The pet name must pass IsPetResourceName, so the load path stays a single entry
 			// under "Pets/".
-			if (!IsPetResourceName(petName) || !float.TryParse(data[2], out speedMod)) {
+			if (!IsPetResourceName(petName) || !float.TryParse(data[2], NumberStyles.Float, CultureInfo.InvariantCulture, out speedMod)) {
 				return;
 			}
 			string powerup = data[3];
@@ -350,7 +351,7 @@ public class PlayphoneManager : TwoOptionsPopupCallback {
 			switch(powerup) {
 			case "SPEED_BOOST" :
 				float boost;
-				if (data.Length > 4 && float.TryParse(data[4], out boost)) {
+				if (data.Length > 4 && float.TryParse(data[4], NumberStyles.Float, CultureInfo.InvariantCulture, out boost)) {
 					petScript.speedMultiplier += boost;
 				}
 				break;
@@ -432,7 +433,7 @@ public class PlayphoneManager : TwoOptionsPopupCallback {
 			float elapsed;
 			// The finish time must parse as a float before the remote pet is marked finished and
 			// tryToFinishGame is asked to decide the result.
-			if (data.Length < 2 || !float.TryParse(data[1], out elapsed)) {
+			if (data.Length < 2 || !float.TryParse(data[1], NumberStyles.Float, CultureInfo.InvariantCulture, out elapsed)) {
 				return;
 			}
 			GameController.hasRemotePetFinished = true;

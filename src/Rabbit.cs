@@ -244,6 +244,9 @@ public class Rabbit : MonoBehaviour, IMovableObject
 		stopped = false;
 		increasedStep = false;
 		comboCounter = 0;
+		isPerfect = true;
+		totalGestures = 0;
+		correctGestures = 0;
 	}
 	
 	public void pauseAnimation()

@@ -86,7 +86,7 @@ public class RaceTrack
 	{
 		foreach( Ground g in groundList )
 		{
-			Object.Destroy(g);
+			Object.Destroy(g.gameObject);
 		}
 	}
 	

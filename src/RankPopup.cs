@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 
 public class RankPopup : MonoBehaviour {
 
@@ -40,7 +41,7 @@ public class RankPopup : MonoBehaviour {
 	}
 	
 	public bool showIfRankUp() {
-		foreach(int score in ranks.Keys)
+		foreach(int score in ranks.Keys.OrderByDescending(k => k))
 		{
 			if(scoreBefore < score && scoreAfter >= score)
 			{

@@ -43,6 +43,10 @@ public class SelectionPanelScripts : MonoBehaviour, TwoOptionsPopupCallback
             GameObject.Find("CatButton").GetComponent<UIRadioBtn>().SetState(0);
             GameObject.Find("RabbitButton").GetComponent<UIRadioBtn>().SetState(1);
             BringInCatsScroll();
+        } else {
+            GameObject.Find("CatButton").GetComponent<UIRadioBtn>().SetState(1);
+            GameObject.Find("RabbitButton").GetComponent<UIRadioBtn>().SetState(0);
+            BringInRabbitsScroll();
         }
           
         _currentScrollList.GetComponent<UIScrollList>().ScrollToItem(PlayerPrefs.GetInt("UserSelectedSkinPosition"), 0);

@@ -89,11 +89,13 @@ public class MultiplayerTests
 	public void PlayNowRacesTheOtherDevice()
 	{
 		using Peer peer = HostWaitsAndPeerJoins();
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
 		Assert.StartsWith("newRabbit;jelly;", peer.Until("newRabbit")[^1]);
 		Assert.True(GameController.isServer);
 		PeerRaces(peer);
 		SimplePet remote = GameObject.Find("RemotePlayer").GetComponent<SimplePet>();
 		Assert.Equal("nyan", remote.SkinId);
+		Assert.Equal(1.1f, remote.speedMultiplier);
 		peer.Send("up", "up", "dw");
 		Game.Wait(0.2f);
 		Assert.Equal(1, Field<int>(remote, "speedStepIndex"));
@@ -103,7 +105,7 @@ public class MultiplayerTests
 		peer.Until("up");
 		peer.Send("gameFinished;9999");
 		WaitFor(() => GameController.Status == Status.GAME_OVER);
-		Assert.StartsWith("gameFinished;", peer.Until("gameFinished")[^1]);
+		Assert.Matches(@"^gameFinished;\d+\.\d+$", peer.Until("gameFinished")[^1]);
 		Assert.Equal(1, PlayerPrefs.GetInt(Constants.LastRacePlacing));
 		Assert.Equal("Tess", Text("Competitor2"));
 		Assert.Equal("+80", Text("Competitor1Prize"));

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -14,9 +15,14 @@ static class Play
 {
 	public static StringWriter Output = new StringWriter();
 
-	// A fresh start of the app, with empty PlayerPrefs unless a prefs file is given.
-	public static string Launch(string prefs = null)
+	// A fresh start of the app on a device of the given locale, with empty PlayerPrefs unless a
+	// prefs file is given.
+	public static string Launch(string prefs = null, string culture = "")
 	{
+		CultureInfo.CurrentCulture = new CultureInfo(culture);
+		PetSkinsData.pets.Clear();
+		PetSkinsData.petsSpecies.Clear();
+		PetDashPowerups.init();
 		prefs ??= Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName() + ".json");
 		Output = new StringWriter();
 		System.Console.SetOut(Output);

@@ -142,6 +142,7 @@ public class RaceTests
 		ToRace();
 		Ground ground = OnGestureGround();
 		foreach (var g in ground.MoveGestures) Do(Gesture(g));
+		Assert.True(Field<AudioSource[]>(GameController.unityRef.soundManager, "correctComboAudioSource")[0].isPlaying);
 		int step = Step();
 		Do("touch");
 		Assert.Equal(step, Step());
@@ -157,12 +158,13 @@ public class RaceTests
 	[Fact]
 	public void PowerupsBoostThePetAndAreUsedUp()
 	{
-		Launch();
+		Launch(culture: "de-DE");
 		PlayerPrefs.SetInt("carrotSnack", 1);
 		PlayerPrefs.SetInt("energyCookie", 2);
+		PlayerPrefs.SetString(Constants.UserSelectedSkin, "pepper");
 		Do("tap PlayButton", "tap PowerupButton", "tap carrotSnack/PowerupButton");
 		ToRace();
-		Assert.Equal(PetSkinsData.getUserPet().userSpeed + 0.2f, Runner.speedMultiplier, 3);
+		Assert.Equal(1.02f + 0.2f, Runner.speedMultiplier, 3);
 		RaceToEnd();
 		Assert.Equal(0, PetDashPowerups.getPowerupCount("carrotSnack"));
 		Assert.Null(GameController.Powerup);
@@ -262,8 +264,8 @@ public class RaceTests
 		Assert.True(Unlocked(3));
 		Assert.True(Unlocked(18));
 		Game.Wait(4.5f);
-		Assert.Equal("Rookie", PlayerPrefs.GetString(Constants.UserRank));
-		Assert.Equal("Rookie", Text("RankPopup/RankText"));
+		Assert.Equal("Initiate", PlayerPrefs.GetString(Constants.UserRank));
+		Assert.Equal("Initiate", Text("RankPopup/RankText"));
 	}
 
 	[Fact]
