@@ -251,11 +251,6 @@ public class PetList : MonoBehaviour
 			item1.MakeChild(g);
 			shopList.AddItem(item1);
 		}
-			
-		petsButton.SetState(1);
-		modesButton.SetState(1);
-		snacksButton.SetState(0);
-		coinsButton.SetState(1);
 	}
 
 
