@@ -270,9 +270,9 @@ public class PlayphoneManager : TwoOptionsPopupCallback {
 	/// Runs on both devices when the service starts a match. It switches on multiplayer mode, which
 	/// SendNetMessage checks, and resets the difficulty prefs before loading the race scene.
 	/// </summary>
-	protected void MNDirect_DoStartGameWithParams(MNGameParams param1_MNGameParams) {
+	protected void MNDirect_DoStartGameWithParams(MNGameParams gameParams) {
 		//Event handler for MNDirect.DoStartGameWithParams 
-		Debug.Log ("MNDirect_DoStartGameWithParams:"+param1_MNGameParams.ToString ());
+		Debug.Log ("MNDirect_DoStartGameWithParams:"+gameParams.ToString ());
 		
 		UnityEngine.PlayerPrefs.SetInt(Constants.gameMode, 1);
 
@@ -310,14 +310,14 @@ public class PlayphoneManager : TwoOptionsPopupCallback {
 	/// Messages use the form "command;arg;arg". Unknown commands are ignored, and malformed
 	/// arguments make the handler return without acting.
 	/// </summary>
-	protected void MNDirect_DidReceiveGameMessage(string param1_String, MNUserInfo param2_MNUserInfo) {
-		string[] data = param1_String.Split (';');
+	protected void MNDirect_DidReceiveGameMessage(string message, MNUserInfo sender) {
+		string[] data = message.Split (';');
 
 		// New session selected
 		if (data[0].CompareTo("newRabbit") == 0) {
 			GameController.hasRemotePetFinished = false;
 			GameController.isMultiplayer = true;
-			Debug.Log("CALLEMEX: newRabbit:"+param1_String);
+			Debug.Log("CALLEMEX: newRabbit:"+message);
 			// The fields are "newRabbit;pet;speed;powerup[;boost]". For example,
 			// "newRabbit;X;1.2;SPEED_BOOST;0.3" gives a speedMultiplier of 1.2 + 0.3 = 1.5.
 			if (data.Length < 4) {
