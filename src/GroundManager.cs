@@ -103,45 +103,35 @@ public class GroundManager : MonoBehaviour {
 
 			switch (gesture) {
 				case GameController.MoveGesture.UP:
-					GameObject tempImage =  GameController.unityRef.gestureBannerArrowPrefab;
-
 					child = (GameObject) Instantiate(
-						tempImage, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
+						GameController.unityRef.gestureBannerArrowPrefab, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
 						Quaternion.identity);
 				break;
 
 				case GameController.MoveGesture.DOWN:
-					GameObject tempImage2 =  GameController.unityRef.gestureBannerArrowPrefab;
-
 					child = (GameObject) Instantiate(
-						tempImage2, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
+						GameController.unityRef.gestureBannerArrowPrefab, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
 						Quaternion.identity);
 					child.transform.Rotate(Vector3.forward, 180);
 				break;
 
 				case GameController.MoveGesture.RIGHT:
-					GameObject tempImage3 =  GameController.unityRef.gestureBannerArrowPrefab;
-
 					child = (GameObject) Instantiate(
-						tempImage3, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
+						GameController.unityRef.gestureBannerArrowPrefab, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
 						Quaternion.identity);
 					child.transform.Rotate(Vector3.forward, 270);
 				break;
 
 				case GameController.MoveGesture.LEFT:
-					GameObject tempImage4 =  GameController.unityRef.gestureBannerArrowPrefab;
-
 					child = (GameObject) Instantiate(
-						tempImage4, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
+						GameController.unityRef.gestureBannerArrowPrefab, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
 						Quaternion.identity);
 					child.transform.Rotate(Vector3.forward, 90);
 				break;
 
 				case GameController.MoveGesture.TOUCH:
-					GameObject tempImage5 =  GameController.unityRef.gestureBannerTapPrefab;
-
 					child = (GameObject) Instantiate(
-						tempImage5, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
+						GameController.unityRef.gestureBannerTapPrefab, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
 						Quaternion.identity);
 				break;
 			}
@@ -393,45 +383,35 @@ public class GroundManager : MonoBehaviour {
 
 			switch (gesture) {
 			case GameController.MoveGesture.UP:
-				GameObject tempImage =  GameController.unityRef.gestureBannerArrowPrefab;
-
 				child = (GameObject) Instantiate(
-					tempImage, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
+					GameController.unityRef.gestureBannerArrowPrefab, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
 					Quaternion.identity);
 				break;
 
 			case GameController.MoveGesture.DOWN:
-				GameObject tempImage2 =  GameController.unityRef.gestureBannerArrowPrefab;
-
 				child = (GameObject) Instantiate(
-					tempImage2, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
+					GameController.unityRef.gestureBannerArrowPrefab, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
 					Quaternion.identity);
 				child.transform.Rotate(Vector3.forward, 180);
 				break;
 
 			case GameController.MoveGesture.RIGHT:
-				GameObject tempImage3 =  GameController.unityRef.gestureBannerArrowPrefab;
-
 				child = (GameObject) Instantiate(
-					tempImage3, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
+					GameController.unityRef.gestureBannerArrowPrefab, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
 					Quaternion.identity);
 				child.transform.Rotate(Vector3.forward, 270);
 				break;
 
 			case GameController.MoveGesture.LEFT:
-				GameObject tempImage4 =  GameController.unityRef.gestureBannerArrowPrefab;
-
 				child = (GameObject) Instantiate(
-					tempImage4, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
+					GameController.unityRef.gestureBannerArrowPrefab, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
 					Quaternion.identity);
 				child.transform.Rotate(Vector3.forward, 90);
 				break;
 
 			case GameController.MoveGesture.TOUCH:
-				GameObject tempImage5 =  GameController.unityRef.gestureBannerTapPrefab;
-
 				child = (GameObject) Instantiate(
-					tempImage5, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
+					GameController.unityRef.gestureBannerTapPrefab, new Vector3(9.5f + moveGesturePosGap * 3, 19f, 0f),
 					Quaternion.identity);
 				break;
 			}
