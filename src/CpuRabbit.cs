@@ -53,7 +53,7 @@ public class CpuRabbit : MonoBehaviour, IComparable<CpuRabbit> {
 			// slows.
 			float pointSpeed = (speed * 1.6f + difference * 0.2f) * difficultyMultiplier;
 				
-			_packedSprite.SetFramerate(pointSpeed / 1.0f);
+			_packedSprite.SetFramerate(pointSpeed);
 		    transform.Translate(Vector3.right * (Time.deltaTime * pointSpeed));
 			
 			if (GameController.RaceTrack.checkCpuRabbitFinished(transform.position.x)) {

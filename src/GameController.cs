@@ -334,7 +334,7 @@ public class GameController : MonoBehaviour {
 		// Loads the prefab at Pets/<id>, spawns it at (-5, 6, 0) and registers it with the sprite
 		// manager on draw layer 2.
 		GameObject rabbitPrefab = (GameObject) Instantiate(
-			(GameObject) Resources.Load("Pets/" + userPet.id, typeof(GameObject)), 
+			Resources.Load("Pets/" + userPet.id, typeof(GameObject)), 
 			new Vector3(-5, 6, 0), 
 			Quaternion.identity);
 		
@@ -401,7 +401,7 @@ public class GameController : MonoBehaviour {
 			PetSkinsData cpuPet = PetSkinsData.getPetByProbability();
 			
 			GameObject rabbitPrefab = (GameObject) Instantiate(
-				(GameObject) Resources.Load("Pets/" + cpuPet.id, typeof(GameObject)), 
+				Resources.Load("Pets/" + cpuPet.id, typeof(GameObject)), 
 				new Vector3(-5, 1-(i*5), 0), 
 				Quaternion.identity);
 			

@@ -29,21 +29,21 @@ public class GameOverScreen : MonoBehaviour {
 
         playerName = PlayerPrefs.GetString("Name");
         playerName = (playerName != null && playerName.Length > 0) ? playerName : "Insert Name!";
-        SpriteText playerName1 = GameObject.Find("Competitor1").GetComponent(typeof(SpriteText)) as SpriteText;
-        SpriteText playerName2 = GameObject.Find("Competitor2").GetComponent(typeof(SpriteText)) as SpriteText;
-        SpriteText playerName3 = GameObject.Find("Competitor3").GetComponent(typeof(SpriteText)) as SpriteText;
-        SpriteText playerName4 = GameObject.Find("Competitor4").GetComponent(typeof(SpriteText)) as SpriteText;
+        SpriteText playerName1 = GameObject.Find("Competitor1").GetComponent<SpriteText>();
+        SpriteText playerName2 = GameObject.Find("Competitor2").GetComponent<SpriteText>();
+        SpriteText playerName3 = GameObject.Find("Competitor3").GetComponent<SpriteText>();
+        SpriteText playerName4 = GameObject.Find("Competitor4").GetComponent<SpriteText>();
 
-        SpriteText playerName1Prize = GameObject.Find("Competitor1Prize").GetComponent(typeof(SpriteText)) as SpriteText;
-        SpriteText playerName2Prize = GameObject.Find("Competitor2Prize").GetComponent(typeof(SpriteText)) as SpriteText;
-        SpriteText playerName3Prize = GameObject.Find("Competitor3Prize").GetComponent(typeof(SpriteText)) as SpriteText;
-        SpriteText playerName4Prize = GameObject.Find("Competitor4Prize").GetComponent(typeof(SpriteText)) as SpriteText;
+        SpriteText playerName1Prize = GameObject.Find("Competitor1Prize").GetComponent<SpriteText>();
+        SpriteText playerName2Prize = GameObject.Find("Competitor2Prize").GetComponent<SpriteText>();
+        SpriteText playerName3Prize = GameObject.Find("Competitor3Prize").GetComponent<SpriteText>();
+        SpriteText playerName4Prize = GameObject.Find("Competitor4Prize").GetComponent<SpriteText>();
 
-        SpriteText playerName1Points = GameObject.Find("Competitor1Points").GetComponent(typeof(SpriteText)) as SpriteText;
-        SpriteText playerName2Points = GameObject.Find("Competitor2Points").GetComponent(typeof(SpriteText)) as SpriteText;
+        SpriteText playerName1Points = GameObject.Find("Competitor1Points").GetComponent<SpriteText>();
+        SpriteText playerName2Points = GameObject.Find("Competitor2Points").GetComponent<SpriteText>();
 
         GameObject myName = GameObject.Find("UserName");
-        UITextField myNameTextField = myName.GetComponent(typeof(UITextField)) as UITextField;
+        UITextField myNameTextField = myName.GetComponent<UITextField>();
 
         if (GameController.isMultiplayer) {
             GameObject.Find("RaceAgainLabel").GetComponent<SpriteText>().Text = "Race Again";
@@ -214,8 +214,7 @@ public class GameOverScreen : MonoBehaviour {
     }
 
     int getCoinReward(int place, GameController.Difficulty difficulty) {
-        double reward = PetDashRewards.getReward(place, difficulty);
-        return (Mathf.CeilToInt((float)reward));
+        return PetDashRewards.getReward(place, difficulty);
     }
 
     int getScoreReward(int place, GameController.Difficulty difficulty) {
@@ -223,8 +222,7 @@ public class GameOverScreen : MonoBehaviour {
             return 0;
         }
 
-        double reward = PetDashRewards.getReward(place, difficulty);
-        return (Mathf.FloorToInt((float)(reward / 2)));
+        return Mathf.FloorToInt(PetDashRewards.getReward(place, difficulty) / 2f);
     }
 
     void verifyOpenFeint() {
@@ -324,7 +322,7 @@ public class GameOverScreen : MonoBehaviour {
     void createBallons() {
         for (int i = 0; i < 40; i++) {
             GameObject ballon = Instantiate(Resources.Load("GameOver/Ballon" + i % 5), new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
-            PackedSprite ballonSprite = ballon.GetComponent(typeof(PackedSprite)) as PackedSprite;
+            PackedSprite ballonSprite = ballon.GetComponent<PackedSprite>();
             ballonSprite.drawLayer = 4;
             ballonSprite.manager = GameController.unityRef.spriteManager;
             ballonSprite.width = Random.Range(30, 34) / 10f;

@@ -13,8 +13,8 @@ public class GroundManager : MonoBehaviour {
 	private static Ground.GroundType[] groundTypeMediumValues = { Ground.GroundType.MUD, Ground.GroundType.SAND };
 	private static Ground.GroundType[] groundTypeEasyValues = { Ground.GroundType.GRASS}; 
 
-	private static float startingPosition = default(float);
-	private static float finishPosition = default(float);
+	private static float startingPosition;
+	private static float finishPosition;
 
 	private static Dictionary<Ground.GroundType, List<Ground>> groundDictionary = new Dictionary<Ground.GroundType, List<Ground>>();
 	private static Dictionary<Ground.GroundType, List<GameObject>> groundSpriteDictionary = new Dictionary<Ground.GroundType, List<GameObject>>();

@@ -247,7 +247,7 @@ public class PetList : MonoBehaviour
 		    snackInfoGO.GetComponent<snackInfo>().powerupId = powerup.id;
 
 			GameObject roomContainer = new GameObject("roomListItemContainer" + i++);
-			UIListItemContainer item1= roomContainer.AddComponent(typeof(UIListItemContainer)) as UIListItemContainer;
+			UIListItemContainer item1= roomContainer.AddComponent<UIListItemContainer>();
 			item1.MakeChild(g);
 			shopList.AddItem(item1);
 		}
@@ -399,7 +399,7 @@ public class PetList : MonoBehaviour
 		
 		
 			GameObject roomContainer = new GameObject("coinContainer"+j);
-			UIListItemContainer item1= roomContainer.AddComponent(typeof(UIListItemContainer)) as UIListItemContainer;
+			UIListItemContainer item1= roomContainer.AddComponent<UIListItemContainer>();
 		item1.MakeChild(g);
 		shopList.AddItem(item1);
 			shopList.SetSelectedItem(2);
@@ -498,7 +498,7 @@ public void fillCoinsList()
 			
 			
 			GameObject roomContainer = new GameObject("coinContainer"+j);
-			UIListItemContainer item1= roomContainer.AddComponent(typeof(UIListItemContainer)) as UIListItemContainer;
+			UIListItemContainer item1= roomContainer.AddComponent<UIListItemContainer>();
 			item1.MakeChild(g);
 			shopList.AddItem(item1);
 			shopList.SetSelectedItem(2);
@@ -631,7 +631,7 @@ public void fillCoinsList()
 			overSpriteManager.AddSprite(wings.GetComponent<PackedSprite>());
 			
 			GameObject roomContainer = new GameObject("roomListItemContainer" + i++);
-			UIListItemContainer item1= roomContainer.AddComponent(typeof(UIListItemContainer)) as UIListItemContainer;
+			UIListItemContainer item1= roomContainer.AddComponent<UIListItemContainer>();
 			item1.MakeChild(g);
 			shopList.AddItem(item1);
 		}

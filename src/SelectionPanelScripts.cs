@@ -147,7 +147,7 @@ public class SelectionPanelScripts : MonoBehaviour, TwoOptionsPopupCallback
             if (transform == null) {
             	for (int i = 0; i < userPet.wings; i ++) {
             		GameObject wings = (GameObject) Instantiate(       
-                    (GameObject)Resources.Load("Selection/Wings", typeof(GameObject)),
+                    Resources.Load("Selection/Wings", typeof(GameObject)),
                     new Vector3(0, 0, 0), Quaternion.identity); 
                     wings.transform.parent = petContainer.transform;
                     wings.transform.localPosition = new Vector3(-5 + i*11 +(4-userPet.wings) * 5.5f, -52, -1);
@@ -168,7 +168,7 @@ public class SelectionPanelScripts : MonoBehaviour, TwoOptionsPopupCallback
     			Transform transform = petContainer.transform.FindChild("Lock(Clone)");
 	            if (transform == null) {
 	            	GameObject lockImg = (GameObject) Instantiate(       
-	                (GameObject)Resources.Load("Selection/Lock", typeof(GameObject)),
+	                Resources.Load("Selection/Lock", typeof(GameObject)),
 	                new Vector3(0, 0, 0), Quaternion.identity); 
 	                lockImg.transform.parent = petContainer.transform;
 	                lockImg.transform.localPosition = new Vector3(-2, -11, -1);

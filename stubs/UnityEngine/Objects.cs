@@ -127,7 +127,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() where T : class { return components.OfType<T>().FirstOrDefault(); }
-		public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 
 		public T AddComponent<T>() where T : Component { return (T) AddComponent(typeof(T)); }
 
