@@ -186,15 +186,15 @@ public class GameOverScreen : MonoBehaviour {
 
     void setNewScoreAndRank(int place) {
         string key = "Score";
-        int leaderboardId = 1;
+        int leaderboardId = Constants.LeaderboardId;
 
         if (PlayerPrefs.GetInt("babyMode") == 2) {
             key = "ScoreBaby";
-            leaderboardId = 3;
+            leaderboardId = Constants.BabyLeaderboardId;
         }
 		else if (PlayerPrefs.GetInt("kidsMode") == 2) {
             key = "ScoreKids";
-            leaderboardId = 2;
+            leaderboardId = Constants.KidsLeaderboardId;
         }
 
         int score = PlayerPrefs.GetInt(key);

@@ -52,7 +52,7 @@ public class GameOverScripts : MonoBehaviour, TwoOptionsPopupCallback {
     public void SelectionScreen() {
         PlayerPrefs.SetString("Name", GameObject.Find("UserName").GetComponent<UITextField>().Text);
         GameController.unityRef.soundManager.stopWaitingSong();
-        PlayerPrefs.SetInt("TargetPanel", 10);
+        PlayerPrefs.SetInt("TargetPanel", (int) Constants.TargetPanelIds.SELECTION_SCREEN);
         Application.LoadLevel("menus");
         GoogleAnalyticsFacade.trackEvent(GoogleAnalyticsCategory.navigation, GoogleAnalyticsActions.title, "Selection", 0);
     }
@@ -66,11 +66,11 @@ public class GameOverScripts : MonoBehaviour, TwoOptionsPopupCallback {
 
     public void ShowLeaderboard() {
         PlayerPrefs.SetString("Name", GameObject.Find("UserName").GetComponent<UITextField>().Text);
-        int leaderboardId = 1;
+        int leaderboardId = Constants.LeaderboardId;
         if (PlayerPrefs.GetInt("babyMode") == 2) {
-            leaderboardId = 3;
+            leaderboardId = Constants.BabyLeaderboardId;
         } else if (PlayerPrefs.GetInt("kidsMode") == 2) {
-            leaderboardId = 2;
+            leaderboardId = Constants.KidsLeaderboardId;
         }
         PlayphoneManager.Instance.showLeaderboard(leaderboardId);
         GoogleAnalyticsFacade.trackEvent(GoogleAnalyticsCategory.navigation, GoogleAnalyticsActions.playPhone, "Leaderboards", 0);

@@ -149,7 +149,7 @@ public class InputManager : MonoBehaviour {
         foreach (IMovableObject movable in movingObjects) {
             movable.increaseSpeed();
 
-            if (PlayerPrefs.GetInt(Constants.gameMode) == 1) {
+            if (PlayerPrefs.GetInt(Constants.gameMode) == Constants.multiPlayer) {
                 PlayphoneManager.Instance.SendNetMessage("up");
             }
         }
@@ -159,7 +159,7 @@ public class InputManager : MonoBehaviour {
         foreach (IMovableObject movable in movingObjects) {
             movable.decreaseSpeed();
 
-            if (PlayerPrefs.GetInt(Constants.gameMode) == 1) {
+            if (PlayerPrefs.GetInt(Constants.gameMode) == Constants.multiPlayer) {
                 PlayphoneManager.Instance.SendNetMessage("dw");
             }
         }

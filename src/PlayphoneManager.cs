@@ -274,13 +274,13 @@ public class PlayphoneManager : TwoOptionsPopupCallback {
 		//Event handler for MNDirect.DoStartGameWithParams 
 		Debug.Log ("MNDirect_DoStartGameWithParams:"+gameParams.ToString ());
 		
-		UnityEngine.PlayerPrefs.SetInt(Constants.gameMode, 1);
+		UnityEngine.PlayerPrefs.SetInt(Constants.gameMode, Constants.multiPlayer);
 
 		GameController.isMultiplayer = true;
 		
 		PlayerPrefs.SetInt ("Difficulty", 0);
 		PlayerPrefs.SetFloat ("CurrentDifficulty", 0);
-		PlayerPrefs.SetFloat ("DifficultyMultiplier", 0.8f);
+		PlayerPrefs.SetFloat ("DifficultyMultiplier", Constants.EasyMultiplier);
 
 		GameController.isServer = false;
 
@@ -492,7 +492,7 @@ public class PlayphoneManager : TwoOptionsPopupCallback {
 	/// Outside multiplayer mode (game-mode pref not 1) the message is silently not sent.
 	/// </summary>
 	public void SendNetMessage(string message){
-		if (PlayerPrefs.GetInt (Constants.gameMode) != 1) {
+		if (PlayerPrefs.GetInt (Constants.gameMode) != Constants.multiPlayer) {
 			return;
 		}
 		MNDirect.SendGameMessage(message);
@@ -503,7 +503,7 @@ public class PlayphoneManager : TwoOptionsPopupCallback {
 	}
 	public void FlushNetMessage(){
 		// Outside multiplayer mode the buffer is kept rather than cleared.
-		if (PlayerPrefs.GetInt (Constants.gameMode) != 1) {
+		if (PlayerPrefs.GetInt (Constants.gameMode) != Constants.multiPlayer) {
 			return;
 		}
 		MNDirect.SendGameMessage(tempMessage);

@@ -129,12 +129,12 @@ public class RaceTrack
 			}
 		}
 		
-		if( countdownText.characterSize >= 4f )
+		if( countdownText.characterSize >= UIController.DEFAULT_FONT_SIZE )
 		{
 			countdownText.SetCharacterSize( countdownText.characterSize - 0.2f );
 			countdownTextShadow.SetCharacterSize( countdownTextShadow.characterSize - 0.2f );
 			
-			if(countdownText.characterSize < 4f )
+			if(countdownText.characterSize < UIController.DEFAULT_FONT_SIZE )
 			{
 				countdownText.Text = string.Empty;
 				countdownTextShadow.Text = string.Empty;

@@ -16,7 +16,7 @@ public class SelectionPanelScripts : MonoBehaviour, TwoOptionsPopupCallback
     {
         PlayerPrefs.SetInt("Difficulty", 0);
         PlayerPrefs.SetFloat("CurrentDifficulty", 0f);
-        PlayerPrefs.SetFloat("DifficultyMultiplier", 0.8f);
+        PlayerPrefs.SetFloat("DifficultyMultiplier", Constants.EasyMultiplier);
         Application.LoadLevel("race");
     }
 
@@ -24,7 +24,7 @@ public class SelectionPanelScripts : MonoBehaviour, TwoOptionsPopupCallback
     {
         PlayerPrefs.SetInt("Difficulty", 1);
         PlayerPrefs.SetFloat("CurrentDifficulty", 0f);
-        PlayerPrefs.SetFloat("DifficultyMultiplier", 0.9f);
+        PlayerPrefs.SetFloat("DifficultyMultiplier", Constants.MediumMultiplier);
         Application.LoadLevel("race");
     }
 
@@ -32,7 +32,7 @@ public class SelectionPanelScripts : MonoBehaviour, TwoOptionsPopupCallback
     {
         PlayerPrefs.SetInt("Difficulty", 2);
         PlayerPrefs.SetFloat("CurrentDifficulty", 0f);
-        PlayerPrefs.SetFloat("DifficultyMultiplier", 1f);
+        PlayerPrefs.SetFloat("DifficultyMultiplier", Constants.HardMultiplier);
         Application.LoadLevel("race");
     }
     
@@ -71,7 +71,7 @@ public class SelectionPanelScripts : MonoBehaviour, TwoOptionsPopupCallback
 
     public void SinglePlayer()
     {
-        PlayerPrefs.SetInt(Constants.gameMode, 0);
+        PlayerPrefs.SetInt(Constants.gameMode, Constants.singlePlayer);
         GameController.isServer = true;
         if(popup.isHide)
         	GameObject.Find("SelectionPanelManager").GetComponent<UIPanelManager>().BringIn("CourseButtons");

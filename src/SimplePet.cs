@@ -37,7 +37,7 @@ public class SimplePet : MonoBehaviour
 		
 		if( difficultyMultiplier == 0 )
 		{
-			this.setDifficultyMultiplier(0.8f);
+			this.setDifficultyMultiplier(Constants.EasyMultiplier);
 		}
 		
 	}
